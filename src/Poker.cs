@@ -84,6 +84,9 @@ public class Poker : MonoBehaviour {
         // Disable the button if we don't have any credits - Until we have some credits
         if(firstRound && CreditsController.instance.GetCredits() == 0)
             dealButton.interactable = false;
+        // Enable it again once there are credits and all the cards of the round have been dealt
+        else if(firstRound && cardsInHand.All(card => card.GetComponent<CardModel>().faceUp))
+            dealButton.interactable = true;
 
         // Change text, deal or draw cards
         if (firstRound)

@@ -81,7 +81,10 @@ public class TableTests : PlayTest
         var held = poker.cardsInHand[0];
 
         Host.Do("hold 0");
-        Host.Do("deal");
+        poker.NewRound();
+        Host.Run(0.1f);
+        Assert.False(poker.dealButton.interactable);
+        Host.Run(Host.settleTime);
         Assert.Same(held, poker.cardsInHand[0]);
         Assert.Equal(poker.deck.Skip(5).Take(4).Select(card => card.cardName), poker.cardsInHand.Skip(1).Select(card => card.name));
         Assert.Equal(49 + payouts[poker.debugOutput.text], Credits);
@@ -180,7 +183,7 @@ public class TableTests : PlayTest
     }
 
     [Fact]
-    public void DealIsDisabledAtZeroCredits()
+    public void DealIsDisabledAtZeroCreditsUntilCreditsComeBack()
     {
         PlayerPrefs.SetInt("credits", 1);
         PlayerPrefs.SetInt("hasGottenStartCredits", 1);
@@ -191,5 +194,11 @@ public class TableTests : PlayTest
         Assert.Equal(0, Credits);
         Assert.False(poker.dealButton.interactable);
         Assert.Equal("The Deal button is disabled.\n", Host.Do("deal"));
+
+        Host.Do("credits");
+        Host.Do("close");
+        Assert.Equal("", Host.Do("deal"));
+        Assert.Equal(9, Credits);
+        Assert.Equal("DRAW", poker.dealButtonText.text);
     }
 }
