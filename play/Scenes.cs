@@ -27,12 +27,15 @@ public static class Scenes
         new GameObject("Cube").AddComponent<Example>();
     }
 
+    // The price ticker cannot be reached from here: the stand-in's file, in the ticker's shape
+    public static readonly string tickerUrl = new System.Uri(System.IO.Path.Combine(System.AppContext.BaseDirectory, "ticker.json")).AbsoluteUri;
+
     // The wallet object with its status text as a child, so that both outlive the splash
-    static IOCoin Wallet()
+    static void Wallet()
     {
         var ioc = new GameObject("IOCoin").AddComponent<IOCoin>();
+        ioc.tickerUrl = tickerUrl;
         ioc.uiWalletStatus = Child<Text>(ioc.gameObject, "Wallet Status");
-        return ioc;
     }
 
     static void Table(bool isIOCoin)

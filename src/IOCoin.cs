@@ -10,6 +10,7 @@ public class IOCoin : MonoBehaviour
 	public IOCoinWallet wallet;
 	public string	walletDir = "iocoin-games";
 	public bool autoStart = true;
+	public string tickerUrl = "https://api.coinmarketcap.com/v1/ticker/iocoin/?convert=EUR";
 
 	public Text uiWalletStatus;
 	
@@ -22,6 +23,7 @@ public class IOCoin : MonoBehaviour
 		api = this.gameObject.AddComponent<IOCoinApi>();
 		api.SetDir(walletDir);
 		api.SetAutoStart(autoStart);
+		api.SetTickerUrl(tickerUrl);
 
 		if(uiWalletStatus!=null)
 		{

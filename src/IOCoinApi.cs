@@ -26,6 +26,7 @@ public class IOCoinApi : MonoBehaviour
 	private string rpcUser = "iocoinrpc";
 	private string rpcPassword;
 	private bool autoStart;
+	private string tickerUrl;
 
 	/**
 	 * Load
@@ -410,6 +411,13 @@ public class IOCoinApi : MonoBehaviour
 	}
 
 	/**
+	 * Setter for the price ticker url
+	 */
+	public void SetTickerUrl (string tickerUrl) {
+		this.tickerUrl = tickerUrl;
+	}
+
+	/**
 	 * GET COIN
 	 */
 	private IEnumerator GetIOCoin() {
@@ -417,7 +425,7 @@ public class IOCoinApi : MonoBehaviour
 			yield break;
 		}
 
-		String url = "https://api.coinmarketcap.com/v1/ticker/iocoin/?convert=EUR";
+		String url = tickerUrl;
 
 		using (UnityWebRequest webRequest = UnityWebRequest.Get(url))
 		{

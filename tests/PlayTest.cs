@@ -20,6 +20,8 @@ public abstract class PlayTest : IDisposable
         Console.SetOut(output);
         UnityPurchasing.testStorePays = false;
         Host.realTime = false;
+        // The wallet's daemon calls block worker threads while the clock runs fast
+        System.Threading.ThreadPool.SetMinThreads(16, 16);
     }
 
     public void Dispose()
