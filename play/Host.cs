@@ -42,13 +42,18 @@ public static class Host
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var poker = (Poker)UnityEngine.Object.FindObjectOfType(typeof(Poker));
         var command = words.FirstOrDefault();
-        if (command == "wait" && words.Length == 2)
+        if (command == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
         {
-            Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+            Run(seconds);
             return "";
         }
         if (command == "escape")
+        {
+            // The back key, pressed for one frame
             EngineLoop.keysHeld.Add("escape");
+            Run(frameTime);
+            EngineLoop.keysHeld.Clear();
+        }
         else if (command == "insert" && UnityEngine.Object.FindObjectOfType(typeof(Example)) != null)
             ((IOCoin)UnityEngine.Object.FindObjectOfType(typeof(IOCoin))).InsertCoin();
         else if (poker == null)
@@ -72,7 +77,6 @@ public static class Host
         else
             return "Commands: deal, hold 0-4, credits, coffee, beer, whiskey (on an open canvas), close, escape, wait N\n";
         Run(settleTime);
-        EngineLoop.keysHeld.Clear();
         return "";
     }
 

@@ -97,7 +97,6 @@ public static class Scenes
         var hodl = Child<Hodl>(null, "Placeholder " + position);
         hodl.holdPosition = position;
         hodl.IAPCanvas = iapCanvas;
-        hodl.transform.position = new Vector3(position * 2, 0, 0);
         return hodl.gameObject;
     }
 
