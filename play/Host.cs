@@ -91,9 +91,9 @@ public static class Host
         {
             screen.AppendLine("Deal Button: " + (poker.dealButton.interactable ? "enabled" : "disabled"));
             screen.AppendLine("Cards: " + string.Join("  ", poker.cardsInHand.Select(Card)));
+            foreach (var canvas in new[] { poker.IAPCanvas, poker.IOCCanvas }.Where(canvas => canvas.activeInHierarchy))
+                screen.AppendLine(canvas.name + ": open");
         }
-        foreach (var canvas in live.Where(go => go.name.EndsWith(" Canvas")))
-            screen.AppendLine(canvas.name + ": open");
         var spawned = live.Where(go => go.transform.parent == null && go.name.EndsWith("(Clone)")).Select(go => go.name).ToList();
         if (spawned.Count > 0)
             screen.AppendLine("Spawned: " + string.Join(", ", spawned));
