@@ -8,6 +8,9 @@ using Xunit;
 public class WalletTests : PlayTest
 {
     const string exampleAddress = "iEXAMPLEaddress0000000000000000000";
+    // The daemon is started without waiting for it: when the first getinfo comes before it serves,
+    // the wallet is online from the 20 s poll and ready from the 25 s one, not the 10 s and 15 s ones
+    const float readyAfter = 26;
     readonly string walletDir;
 
     public WalletTests()
@@ -71,7 +74,7 @@ public class WalletTests : PlayTest
         Host.Run(Host.frameTime);
         Assert.Equal("Checking wallet status.", Ioc.uiWalletStatus.text);
 
-        Poll(20);
+        Poll(readyAfter);
         Assert.Equal(1337, Ioc.wallet.status.code);
         Assert.Equal("Your balance is 100, ready to play.", Ioc.uiWalletStatus.text);
     }
@@ -81,7 +84,7 @@ public class WalletTests : PlayTest
     {
         InstallWallet();
         Host.Start("Example", false);
-        Poll(20);
+        Poll(readyAfter);
         var balance = Ioc.wallet.balance;
         Assert.Equal(100 * 0.00001234f, balance.btc, 1e-9f);
         Assert.Equal(100 * 0.85f, balance.usd, 1e-3f);
@@ -93,7 +96,7 @@ public class WalletTests : PlayTest
     {
         InstallWallet();
         Host.Start("Splash", true);
-        Poll(20);
+        Poll(readyAfter);
         var poker = Poker;
         Host.Do("credits");
         Assert.Contains("IOC Wallet Status: Wallet is ready. Balance IOC 100", Host.Screen());
@@ -115,7 +118,7 @@ public class WalletTests : PlayTest
         Host.Run(Host.frameTime);
         var cube = ((Example)UnityEngine.Object.FindObjectOfType(typeof(Example))).transform;
         var turned = cube.rotation;
-        Poll(20);
+        Poll(readyAfter);
         Assert.NotEqual(turned, cube.rotation);
 
         Host.Do("insert");
@@ -137,7 +140,7 @@ public class WalletTests : PlayTest
             InstallWallet(setting);
         Host.Start("Example", false);
         Ioc.autoStart = autoStart;
-        Poll(16);
+        Poll(readyAfter);
         Assert.Equal(code, Ioc.wallet.status.code);
         Assert.Equal(message, Ioc.uiWalletStatus.text);
     }
@@ -149,7 +152,7 @@ public class WalletTests : PlayTest
         Host.Start("Example", false);
         Host.Run(Host.frameTime);
         Host.Do("insert");
-        Poll(12);
+        Poll(readyAfter - 5);
         Assert.Equal("Wallet not ready for payment.", Ioc.wallet.payment.message);
 
         Poll(5);
@@ -163,7 +166,7 @@ public class WalletTests : PlayTest
     {
         InstallWallet();
         Host.Start("Example", false);
-        Poll(20);
+        Poll(readyAfter);
 
         Pay("", 1);
         Assert.Equal("No target address set.", Ioc.wallet.payment.message);
@@ -191,7 +194,7 @@ public class WalletTests : PlayTest
         var paymentStatus = ((IocoinController)UnityEngine.Object.FindObjectOfType(typeof(IocoinController))).PaymentStatus;
         Assert.Equal("Please wait for the wallet to be ready.", paymentStatus.text);
 
-        Poll(16);
+        Poll(readyAfter - 6);
         Host.Do("whiskey");
         Assert.Equal("Not enough balance.", paymentStatus.text);
         Assert.Equal(49 + 10, Credits);
