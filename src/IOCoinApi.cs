@@ -44,11 +44,12 @@ public class IOCoinApi : MonoBehaviour
 		appdata = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\";
 		configPath = "/" + GetDir() + "/iocoin.conf";
 
-		// Path for macOS
-		if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor) {
+		// Path for macOS and Linux
+		if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor
+			|| Application.platform == RuntimePlatform.LinuxPlayer || Application.platform == RuntimePlatform.LinuxEditor) {
 			daemonPath = "/usr/local/bin/iocoind";
 			appdata = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "/Library/";
-			// On macOS appdata already ends in "/", so configPath has no leading slash here.
+			// On macOS and Linux appdata already ends in "/", so configPath has no leading slash here.
 			configPath = GetDir() + "/iocoin.conf";
 		}
 

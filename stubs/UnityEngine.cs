@@ -255,17 +255,18 @@ namespace UnityEngine
         OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7
+        WindowsEditor = 7,
+        LinuxPlayer = 13,
+        LinuxEditor = 16
     }
 
     public static class Application
     {
         public static event Action quitting;
 
-        // The scripts know Unix paths only through the macOS branch
         public static RuntimePlatform platform
         {
-            get { return Environment.OSVersion.Platform == PlatformID.Win32NT ? RuntimePlatform.WindowsPlayer : RuntimePlatform.OSXPlayer; }
+            get { return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer; }
         }
 
         public static void Quit()
