@@ -27,6 +27,8 @@ public class CreditsController : MonoBehaviour {
         {
             // Set credits to 50
             credits = 50;
+            // Store credits to playerpref
+            PlayerPrefs.SetInt("credits", credits);
             // Set hasGottenStartCredits to true, so we dont give free credits when credits == 0
             PlayerPrefs.SetInt("hasGottenStartCredits", 1);
         }
