@@ -432,7 +432,7 @@ public class IOCoinApi : MonoBehaviour
 		{
 			yield return webRequest.SendWebRequest();
 
-			if (webRequest.isNetworkError) {
+			if (webRequest.isNetworkError || webRequest.isHttpError) {
 				wallet.status.message = webRequest.error;
 			}
 			else

@@ -22,6 +22,7 @@ namespace UnityEngine.Networking
         private readonly string url;
         public DownloadHandler downloadHandler = new DownloadHandler();
         public bool isNetworkError;
+        public bool isHttpError;
         public string error;
 
         private UnityWebRequest(string url)
@@ -42,9 +43,17 @@ namespace UnityEngine.Networking
                 try
                 {
                     var uri = new Uri(url);
-                    downloadHandler.text = uri.IsFile
-                        ? File.ReadAllText(uri.LocalPath)
-                        : await (await client.GetAsync(uri)).Content.ReadAsStringAsync();
+                    if (uri.IsFile)
+                        downloadHandler.text = File.ReadAllText(uri.LocalPath);
+                    else
+                    {
+                        var response = await client.GetAsync(uri);
+                        // As in Unity, a status of 400 or more is an HTTP error, and the body is still read
+                        isHttpError = (int)response.StatusCode >= 400;
+                        if (isHttpError)
+                            error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
+                        downloadHandler.text = await response.Content.ReadAsStringAsync();
+                    }
                 }
                 catch (Exception e)
                 {
