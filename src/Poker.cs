@@ -75,7 +75,9 @@ public class Poker : MonoBehaviour {
     void Start () {
         instance = this;
 
-        NewRound();
+        // Deal the first hand only when there is a credit to bet
+        if (CreditsController.instance.GetCredits() > 0)
+            NewRound();
     }
 	
 	// Update is called once per frame

@@ -195,6 +195,11 @@ public class TableTests : PlayTest
         Assert.False(poker.dealButton.interactable);
         Assert.Equal("The Deal button is disabled.\n", Host.Do("deal"));
 
+        // A restart deals no hand on a credit that is not there
+        poker = Table();
+        Assert.Equal(0, Credits);
+        Assert.False(poker.dealButton.interactable);
+
         Host.Do("credits");
         Host.Do("close");
         Assert.Equal("", Host.Do("deal"));
