@@ -426,9 +426,7 @@ public class IOCoinApi : MonoBehaviour
 			yield break;
 		}
 
-		String url = tickerUrl;
-
-		using (UnityWebRequest webRequest = UnityWebRequest.Get(url))
+		using (UnityWebRequest webRequest = UnityWebRequest.Get(tickerUrl))
 		{
 			yield return webRequest.SendWebRequest();
 
