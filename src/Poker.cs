@@ -600,7 +600,7 @@ public class Poker : MonoBehaviour {
     {
         for (int i = 0; i < cardsWinning.Count; i++)
         {
-            cardsWinning[i].GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f); ;
+            cardsWinning[i].GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
         }
     }
 
