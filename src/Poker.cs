@@ -301,7 +301,7 @@ public class Poker : MonoBehaviour {
         debugOutput.text = "";
 
         // Where we are in the deck from the firstRound
-        int cardPlaceholderIndex = cardPlaceholder.Length;
+        int deckIndex = cardPlaceholder.Length;
         List<GameObject> newHand = new List<GameObject>();
 
         // All cards that isn't held at the second round gets replaced by new cards
@@ -317,9 +317,9 @@ public class Poker : MonoBehaviour {
                 Destroy(cardClickScript.gameObject);
 
                 // Make a newCard for that given spot
-                Card newCardObject = deck[cardPlaceholderIndex];
+                Card newCardObject = deck[deckIndex];
                 // The next card in the deck
-                cardPlaceholderIndex++; 
+                deckIndex++; 
 
                 // Show the cards as sprites
                 GameObject newCardSprite = Instantiate(cardPrefab, cardPlaceholder[i].transform.position, cardPlaceholder[i].transform.rotation);
@@ -840,11 +840,11 @@ public class Poker : MonoBehaviour {
     void CheckForFlush()
     {
         flush = true;
-        string tempValue = (cardsInHand[0].GetComponent<CardModel>()).suit;
+        string suitToCheck = (cardsInHand[0].GetComponent<CardModel>()).suit;
 
         for (int target = 1; target < cardsInHand.Count; target++)
         {
-            if (tempValue != (cardsInHand[target].GetComponent<CardModel>()).suit)
+            if (suitToCheck != (cardsInHand[target].GetComponent<CardModel>()).suit)
             {
                 flush = false;
             }
